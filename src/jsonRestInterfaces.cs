@@ -249,7 +249,7 @@ public class ControllerHelpers
 
             // In case of credential found action is allowed
             string subscriptionId = ako.SubscriptionId;
-            string credentialID = ako.Id;
+            string credentialID = ako.Id.ToString();
             string accountName = ako.Name;
             msgChargeTo = ako.ChargeTo ?? defaultChargeTo;
             int dayLimit = ako.DayLimit;
