@@ -155,6 +155,7 @@ namespace ws.velbeto.com
 
                 // Everything is OK
                 log.Debug("Configuration ok");
+                Response.StatusCode = ResultFlag;
                 Response.Write("1:true:configuration ok");
                 Response.Flush();
                 return;

@@ -300,7 +300,7 @@ namespace ws.velbeto.com
                 {
                     if (or.Substring(0,1) == " ")
                     {
-                        or = WsTools.getValidMsisdn(or);
+                        or = wsTools.getValidMsisdn(or);
                     }
                     originator = or;
                 }

@@ -148,7 +148,7 @@ namespace ws.velbeto.com
             return true;
         }
 
-        private static bool readAccounts(out XmlDocument x, out string res)
+        internal static bool readAccounts(out XmlDocument x, out string res)
         {
             x = null;
             res = "";

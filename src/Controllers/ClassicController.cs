@@ -24,7 +24,7 @@ namespace ws.velbeto.com.Controllers
         {
             // Comprobar la clave del servidor que envía la petición
 
-            String appID = Request.Headers["HTTP_X_APIKEY"];
+            String appID = Request.ServerVariables["HTTP_X_APIKEY"];
             String authorization = Request.Headers["Authorization"];
 
             // Log message
@@ -88,7 +88,7 @@ namespace ws.velbeto.com.Controllers
         {
             // Comprobar la clave del servidor que envía la petición
 
-            String appID = Request.Headers["HTTP_X_APIKEY"];
+            String appID = Request.ServerVariables["HTTP_X_APIKEY"];
             String authorization = Request.Headers["Authorization"];
 
             // Log message

@@ -1,0 +1,1 @@
+<%@ Application Inherits="ws.velbeto.com.Global" Language="C#" %>
