@@ -33,14 +33,14 @@ public class RoutingTests(Sites sites)
         string text = "routed" + Guid.NewGuid().ToString("N");
 
         Assert.Equal("0", await sites.RoutingSync.Get("send.aspx?ac=demo&pw=demo-pass&to=0791234567&ms=" + text));
-        Assert.Contains("\"username\": \"routed\"", sites.UpstreamRecord.Split('\n').Single(l => l.Contains(text)));
+        Assert.Contains("\"username\": \"routed\"", sites.UpstreamRecordOf(text));
 
         Assert.Equal("0", await sites.RoutingSync.Get("send.aspx?ac=demo&pw=demo-pass&to=0781234567&ms=" + text + "mail"));
         Assert.Contains("Subject: SMS to +41781234567", sites.Mail);
         Assert.Contains(text + "mail", sites.Mail);
 
         Assert.Equal("0", await sites.RoutingSync.Get("send.aspx?ac=demo&pw=demo-pass&to=0761234567&ms=" + text + "default"));
-        Assert.Contains("\"username\": \"backend\"", sites.UpstreamRecord.Split('\n').Single(l => l.Contains(text + "default")));
+        Assert.Contains("\"username\": \"backend\"", sites.UpstreamRecordOf(text + "default"));
     }
 
     [Fact]

@@ -70,7 +70,7 @@ public class SendPageTests(Sites sites)
         string text = "sync " + Guid.NewGuid();
         Assert.Equal("0", await sites.Sync.Get("send.aspx?ac=demo&pw=demo-pass&to=0791234567&ms=" + Uri.EscapeDataString(text)));
 
-        string record = sites.UpstreamRecord.Split('\n').Single(l => l.Contains(text));
+        string record = sites.UpstreamRecordOf(text);
         Assert.Contains("\"destination\": \"+41791234567\", \"chargeTo\": \"demo-charge\"", record);
         Assert.Contains("\"username\": \"backend\"", record);
         Assert.Empty(Directory.GetFiles(sites.Sync.AppData("outgoing")));

@@ -66,8 +66,8 @@ public sealed class Sites : IDisposable
         return new Site(root, port);
     }
 
-    /// <summary>What the upstream SOAP stand-in accepted, a JSON object a line.</summary>
-    public string UpstreamRecord => File.Exists(Path.Combine(RunDir, "upstream.log")) ? File.ReadAllText(Path.Combine(RunDir, "upstream.log")) : "";
+    /// <summary>The one record (a JSON line) of the upstream SOAP stand-in that holds the text.</summary>
+    public string UpstreamRecordOf(string text) => File.ReadLines(Path.Combine(RunDir, "upstream.log")).Single(l => l.Contains(text));
 
     /// <summary>What the mail receiver got.</summary>
     public string Mail => File.ReadAllText(Path.Combine(RunDir, "mail.log"));

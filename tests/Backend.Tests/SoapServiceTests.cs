@@ -72,6 +72,6 @@ public class SoapServiceTests(Sites sites)
         string text = "soap sync " + Guid.NewGuid();
         var answer = await sites.Sync.Soap("SendSms", Login + $"<Destination>0791234567</Destination><MessageText>{text}</MessageText>");
         Assert.Equal("rsMessageSentOk", answer["SendSmsResult"]);
-        Assert.Contains("\"destination\": \"+41791234567\"", sites.UpstreamRecord.Split('\n').Single(l => l.Contains(text)));
+        Assert.Contains("\"destination\": \"+41791234567\"", sites.UpstreamRecordOf(text));
     }
 }
