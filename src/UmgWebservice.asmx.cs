@@ -468,14 +468,14 @@ namespace ws.velbeto.com
                     string rMessageId = "";
                     if (isAsync) {
                         log.Debug("Async mode: sendMessageToFile");
-                        if (wsTools.sendMessageToFile(Destination, ChargeTo, DefOptions, UmgService.SmsDefaultOriginator, SendFlashSms, SendDeliveryInformationDetail, DeliveryInformationMailTo, CopyMessageMailTo, MessageText, true, out rMessageId)) {
+                        if (wsTools.sendMessageToFile(Destination, ChargeTo, DefOptions, SmsOriginator, SendFlashSms, SendDeliveryInformationDetail, DeliveryInformationMailTo, CopyMessageMailTo, MessageText, true, out rMessageId)) {
                             return ResultState.rsMessageSentOk;
                         } else {
                             return ResultState.rsHostingServiceError;
                         }
                     } else {
                         log.Debug("Sync mode: sendMessageToUmgWs");
-                        if (wsTools.sendMessageToUmgWs(Destination, ChargeTo, DefOptions, UmgService.SmsDefaultOriginator, SendFlashSms, SendDeliveryInformationDetail, DeliveryInformationMailTo, CopyMessageMailTo, MessageText, out rMessageId)) {
+                        if (wsTools.sendMessageToUmgWs(Destination, ChargeTo, DefOptions, SmsOriginator, SendFlashSms, SendDeliveryInformationDetail, DeliveryInformationMailTo, CopyMessageMailTo, MessageText, out rMessageId)) {
                             return ResultState.rsMessageSentOk;
                         } else {
                             return ResultState.rsHostingServiceError;

@@ -64,6 +64,7 @@ public class SoapServiceTests(Sites sites)
         Assert.Contains("TO:+41791234567", lines);
         Assert.Contains("NA:dlr@localhost", lines);
         Assert.Contains("RE:1", lines);
+        Assert.Contains("OR:Shop", lines);
     }
 
     [Fact]
