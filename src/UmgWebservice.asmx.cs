@@ -70,6 +70,8 @@ namespace ws.velbeto.com
                         System.Web.HttpContext.Current.Response.End();
                     };
                 }
+            } catch (System.Threading.ThreadAbortException) {
+                throw;
             } catch (Exception ex) {
                 log.Error("Function: CheckFloodProtection Exception: " + ex);
             }

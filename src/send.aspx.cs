@@ -88,6 +88,10 @@ namespace ws.velbeto.com
                         }
                 }
             }
+            catch (System.Threading.ThreadAbortException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
                 log.Error($"Function: CheckFloodProtection Exception: {ex}");

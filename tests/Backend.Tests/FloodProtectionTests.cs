@@ -1,3 +1,4 @@
+using System.Xml;
 using Xunit;
 
 namespace Backend.Tests;
@@ -15,5 +16,9 @@ public class FloodProtectionTests(Sites sites)
         Assert.Equal("", await SendPageFrom("127.0.0.5"));
 
         for (int i = 0; i < 12; i++) Assert.Equal("-5", await SendPageFrom("127.0.0.9"));
+
+        // The SOAP service counts its own calls; from 127.0.0.1 (not white-listed here) too.
+        for (int i = 0; i < 10; i++) await sites.Flood.Soap("CheckWebserviceState", "");
+        for (int i = 0; i < 5; i++) await Assert.ThrowsAsync<XmlException>(() => sites.Flood.Soap("CheckWebserviceState", ""));
     }
 }
