@@ -94,7 +94,7 @@ public class ControllerHelpers
     private static int ParseInt(string value)
     {
         int i = -1;
-        int.TryParse(value, out i);
+        if (!int.TryParse(value, out i)) i = -1;
         return i;
     }
 
@@ -104,7 +104,7 @@ public class ControllerHelpers
 
         foreach (var key_ in collectionString.Keys)
         {
-            string key_Low = ((string)key_).ToLower();
+            string key_Low = ((string)key_)?.ToLower();
 
             string value_ = collectionString[key_Low];
             if (key_Low == "ac") collectionMap.account = value_ == null ? null : value_.ToString();

@@ -41,13 +41,14 @@ namespace ws.velbeto.com.Controllers
 
             try
             {
-                // Validation results land in ModelState; if the call throws, ModelState keeps
-                // whatever model binding already put there.
+                // Validation results land in ModelState; if the call throws (no model), its
+                // error is added there too.
                 this.ValidateModel(sendObject);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // En caso de que no se pueda validar el modelo, no se trata la excepción 
+                // En caso de que no se pueda validar el modelo, el error va a ModelState
+                ModelState.AddModelError("", ex.Message);
             }
 
             // Only a request that passed validation reaches the back-end service.
@@ -105,9 +106,10 @@ namespace ws.velbeto.com.Controllers
             {
                 this.ValidateModel(sendObject);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // En caso de que no se pueda validar el modelo, no se trata la excepción 
+                // En caso de que no se pueda validar el modelo, el error va a ModelState
+                ModelState.AddModelError("", ex.Message);
             }
 
             if (ModelState.IsValid)

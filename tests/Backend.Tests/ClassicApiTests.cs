@@ -34,6 +34,13 @@ public class ClassicApiTests(Sites sites)
         Assert.Contains("RE:5", lines);
         Assert.Contains("NT:1", lines);
         Assert.Contains("FR:demo-charge", lines);
+
+        // A mask that is no number leaves the account's own (dlrRequest="2").
+        await sites.Default.Request(HttpMethod.Post, "Classic/Sms", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["to"] = "0791234567", ["ms"] = "classic post", ["re"] = "x", ["mm"] = "2", ["vi"] = "30",
+        }), apiKey: "0123456789ABCDEF");
+        Assert.Contains("RE:2", sites.Default.TakeOutgoing());
     }
 
     [Fact]
@@ -49,6 +56,10 @@ public class ClassicApiTests(Sites sites)
         Assert.StartsWith("-4 [", answer);
         Assert.Contains("The recipient field is required.", answer);
         Assert.Contains("maxMsgParts", answer);
+
+        // Fewer than five fields leave no model to validate.
+        Assert.StartsWith("-4 [", await sites.Default.Get("Classic/Sms?ac=demo&pw=demo-pass&to=0791234567&ms=few"));
+        Assert.StartsWith("-4 [", await sites.Default.Post("Classic/Sms", ("ac", "demo"), ("pw", "demo-pass"), ("to", "0791234567"), ("ms", "few")));
         Assert.Empty(Directory.GetFiles(sites.Default.AppData("outgoing")));
     }
 }
