@@ -218,7 +218,7 @@ public class ControllerHelpers
 
             if (!string.IsNullOrEmpty(HttpAuth))
             {
-                string[] auth = converter.Base64UnicodeDecode(HttpAuth.Substring(6)).Split(':');
+                string[] auth = converter.Base64UnicodeDecode(HttpAuth.Substring(6)).Split(new char[] { ':' }, 2);
                 log.Debug("Search BASIC AUTH USER: " + auth[0]);
 
                 ako = CredentialElsFunctions.QueryCredentialUser(auth[0], out sAuthError);
@@ -408,7 +408,7 @@ public class ObjectHelper
         {
             var value = prop.GetValue(source, null);
             if (value != null)
-                prop.SetValue(target, value, null);
+                typeof(T1).GetProperty(prop.Name)?.SetValue(target, value, null);
         }
     }
 
@@ -429,8 +429,16 @@ public class ObjectHelper
     public object Parse(Type dataType, string ValueToConvert)
     {
         TypeConverter obj = TypeDescriptor.GetConverter(dataType);
-        object value = obj.ConvertFromString(null, System.Globalization.CultureInfo.InvariantCulture, ValueToConvert);
-        return value;
+        try
+        {
+            object value = obj.ConvertFromString(null, System.Globalization.CultureInfo.InvariantCulture, ValueToConvert);
+            return value;
+        }
+        catch (Exception)
+        {
+            // missing or not convertible: the caller leaves the property as it is
+            return null;
+        }
     }
 }
 
