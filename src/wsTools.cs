@@ -102,7 +102,7 @@ namespace ws.velbeto.com
             {
                 log.Error("CheckXmlWithSchema EXCEPTION", ex);
                 info = ex.Message;
-                return true;
+                return false;
             }
         }
 
@@ -532,7 +532,7 @@ namespace ws.velbeto.com
                                 }
                                 else
                                 {
-                                    mailSub = mailSub.Replace("{0}", target);
+                                    mailSub = mailSub.Replace("[msisdn]", target);
                                 }
                                 log.Debug(transId + " Subject: " + mailSub);
 
@@ -593,7 +593,7 @@ namespace ws.velbeto.com
 
                             if (!string.IsNullOrEmpty(SmsDefaultOriginator)) { writer.WriteLine("OR:" + oneLine(SmsDefaultOriginator.Trim())); }
                             if (!string.IsNullOrEmpty(dlrRequested) && dlrRequested != "-1" && dlrRequested != "-2") { writer.WriteLine("RE:" + oneLine(dlrRequested.Trim())); }
-                            if (!string.IsNullOrEmpty(dlrType) && dlrType != "-1" && dlrRequested != "-2") { writer.WriteLine("NT:" + oneLine(dlrType.Trim())); }
+                            if (!string.IsNullOrEmpty(dlrType) && dlrType != "-1" && dlrType != "-2") { writer.WriteLine("NT:" + oneLine(dlrType.Trim())); }
                             if (!string.IsNullOrEmpty(dlrMail)) { writer.WriteLine("NA:" + oneLine(dlrMail.Trim())); }
                             if (!string.IsNullOrEmpty(hookauth)) { writer.WriteLine("HA:" + oneLine(hookauth.Trim())); }
                             if (!string.IsNullOrEmpty(dlrUrl)) { writer.WriteLine("NU:" + oneLine(dlrUrl.Trim())); }
@@ -656,7 +656,7 @@ namespace ws.velbeto.com
                     }
 
                     log.Error(transId + " Path does not exists!" + fPath);
-                    res = "File target path not exists: " + res;
+                    res = "File target path not exists: " + fPath;
                     return false;
                 }
                 catch (Exception ex)
@@ -747,7 +747,7 @@ namespace ws.velbeto.com
                         string upass = x.Attributes["password"].Value.ToString();
                         if (uname == user && upass == password)
                         {
-                            foreach (var omsRegNode in doc.SelectNodes("domains/doimain"))
+                            foreach (var omsRegNode in x.SelectNodes("domains/domain"))
                             {
                                 string domain = ((XmlNode)omsRegNode).Attributes["value"].Value;
                                 domains.Add(domain);

@@ -57,6 +57,7 @@ public class RoutingTests(Sites sites)
     [InlineData("<gateway name=\"france\" type=\"ws\"><match>+33</match></gateway><gateway name=\"any\" type=\"smtp\"><match>*</match></gateway>", "Check routing function ok: Match: any")]
     [InlineData("<gateway name=\"france\" type=\"ws\"><match>+33</match></gateway>", "Check routing function ok: No match: Default config used")]
     [InlineData("<gateway type=\"ws\"><match>+41</match></gateway>", "Check routing error: Invalid config file")]
+    [InlineData("<gateway name=\"open\" type=\"ws\"><match>+41</match>", "Check routing error: Invalid config file")]
     public async Task CheckRouting_finds_the_first_matching_rule(string gateways, string expected)
     {
         sites.Routing.WriteRoutingRules(gateways);
