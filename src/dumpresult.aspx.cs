@@ -71,7 +71,7 @@ namespace ws.velbeto.com
             Int32 sizeOfChar = encoding.GetByteCount("\n");
             byte[] buffer = encoding.GetBytes(tokenSeparator);
 
-            using (FileStream fs = new FileStream(path, FileMode.Open))
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 Int64 tokenCount = 0;
                 Int64 endPosition = fs.Length / sizeOfChar;
