@@ -176,7 +176,7 @@ namespace ws.velbeto.com
             catch (Exception ex)
             {
                 EncryptedText = "ERROR: The supplied text could not encrypt!";
-                return true;
+                return false;
             }
             
         }
@@ -364,6 +364,7 @@ namespace ws.velbeto.com
                 }
             }
             catch (Exception ex) {
+                log.Error("Message to: " + Destination + " Exception", ex);
                 return ResultState.rsHostingServiceError;
             }
         }

@@ -19,7 +19,7 @@ public class SitesCollection : ICollectionFixture<Sites> { }
 public sealed class Sites : IDisposable
 {
     public readonly string RunDir = Directory.CreateTempSubdirectory("backend-tests-").FullName;
-    public readonly Site Default, Sync, Els, Routing, RoutingSync, Flood, NoOverrides;
+    public readonly Site Default, Sync, Els, Routing, RoutingSync, Flood, NoOverrides, NoUpstream;
     private readonly Process server;
 
     public Sites()
@@ -36,6 +36,7 @@ public sealed class Sites : IDisposable
             RoutingSync = Copy(repo, "routingsync", 8185, ("UseWsRouting", "True"), ("FileMode", "False")),
             Flood = Copy(repo, "flood", 8186, ("EnableFloodProtection", "True"), ("DosProtectionStatisticWhiteList", "127.0.0.9")),
             NoOverrides = Copy(repo, "nooverrides", 8187, ("DisableUserOverrides", "True")),
+            NoUpstream = Copy(repo, "noupstream", 8188, ("UmgMsgWs", "http://127.0.0.1:1/soap/IUmgMsgWs")),
         };
         var start = new ProcessStartInfo("bash") { Environment = { ["RUN_DIR"] = RunDir } };
         start.ArgumentList.Add(Path.Combine(repo, "start.sh"));
@@ -61,7 +62,12 @@ public sealed class Sites : IDisposable
         string webConfig = Path.Combine(root, "Web.config");
         XDocument config = XDocument.Load(webConfig);
         foreach (var setting in settings)
-            config.Descendants("setting").Single(s => (string)s.Attribute("name") == setting.Name).Element("value").Value = setting.Value;
+        {
+            // a setting's value, or the address of the client endpoint of that name
+            XElement element = config.Descendants().Single(s => (string)s.Attribute("name") == setting.Name);
+            if (element.Name == "endpoint") element.SetAttributeValue("address", setting.Value);
+            else element.Element("value").Value = setting.Value;
+        }
         config.Save(webConfig);
         return new Site(root, port);
     }

@@ -27,6 +27,9 @@ public class SoapServiceTests(Sites sites)
         var answer = await sites.Default.Soap("EncryptText", "<TextToEncrypt>hello</TextToEncrypt>");
         Assert.Equal("true", answer["EncryptTextResult"]);
         Assert.Equal("aGVsbG8=", answer["EncryptedText"]);
+
+        answer = await sites.NoUpstream.Soap("EncryptText", "<TextToEncrypt>hello</TextToEncrypt>");
+        Assert.Equal("false", answer["EncryptTextResult"]);
     }
 
     [Fact]
