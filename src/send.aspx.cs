@@ -396,6 +396,8 @@ namespace ws.velbeto.com
                                 DlrType = creds.ConfigOptions.DlrType;
                                 DlrEmailAddress = creds.ConfigOptions.DlrEmailAddress;
 
+                                AccOptions = AccOptions + op; // Merge URL options and account options
+
                                 #endregion
 
                                 #endregion
@@ -457,11 +459,11 @@ namespace ws.velbeto.com
 
                 if (!string.IsNullOrEmpty(ri))
                 {
-                    int.TryParse(ri, out ReplaceID);
+                    if (int.TryParse(ri, out int riValue)) ReplaceID = riValue;
                 }
                 if (!string.IsNullOrEmpty(nt))
                 {
-                    int.TryParse(nt, out DelDetailReq);
+                    if (int.TryParse(nt, out int ntValue)) DelDetailReq = ntValue;
                 }
 
                 if (!string.IsNullOrEmpty(nm)) // See new 8.19.9.23
