@@ -201,21 +201,21 @@ namespace ws.velbeto.com
             {
                 // use test function from routing function
 
-                string rDestination = "";
-                string rDestinationIntl = "";
+                string rWsUrl = "";
+                string rWsLogin = "";
                 
-                string rOperatorName = "";
-                string rOperatorId = "";
+                string rRouteType = "";
+                string rMailDomain = "";
 
-                string rProductLabel = "";
-                string rProductId = "";
+                string rMailDest = "";
+                string rMailFrom = "";
 
-                string rRegion = "";
+                string rWsPassword = "";
 
-                string rMessageOption = "";
-                string rTariffCode = "";
+                string rMailHost = "";
+                string rMailPort = "";
 
-                string rAccount = "";
+                string rMailSub = "";
 
                 log.Debug("Source Number:" + target);
                 target = wsTools.getValidMsisdn(target);
@@ -228,16 +228,16 @@ namespace ws.velbeto.com
 
                 if (wsTools.getTargetRoute(target,
                                                 out msg,
-                                                out rDestination,
-                                                out rDestinationIntl,
-                                                out rRegion,
-                                                out rOperatorName,
-                                                out rOperatorId,
-                                                out rProductLabel,
-                                                out rProductId,
-                                                out rAccount,
-                                                out rMessageOption,
-                                                out rTariffCode)) {
+                                                out rWsUrl,
+                                                out rWsLogin,
+                                                out rWsPassword,
+                                                out rRouteType,
+                                                out rMailDomain,
+                                                out rMailDest,
+                                                out rMailFrom,
+                                                out rMailSub,
+                                                out rMailHost,
+                                                out rMailPort)) {
                     return "Check routing function ok: " + msg;
                 } else {
                     return "Check routing function error: " + msg;
