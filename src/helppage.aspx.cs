@@ -38,7 +38,7 @@ namespace ws.velbeto.com
                 if (!String.IsNullOrEmpty(forwardedHttpHeader))
                 {
                     // using X-Forwarded-For (csv list):  Using the first entry in the list seems to work
-                    // for 99% of cases however it has been suggested that a better (althFuougho tedious)
+                    // for 99% of cases however it has been suggested that a better (although tedious)
                     // approach might be to read each IP from right to left and use the first public IP.
                     strRemoteAdr = forwardedHttpHeader.Split(new char[] { ',' })[0];
                     log.Debug("Function: LogAccess: Get HTTP_X_FORWARDED_FOR: " + strRemoteAdr.ToString());

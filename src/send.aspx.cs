@@ -513,21 +513,21 @@ namespace ws.velbeto.com
                         requestDlr,
                         out SmsId,
                         DlrType.ToString(),
-                        "",                  // mm location
-                        "",                  // mm file name
+                        "",                  // hook auth
+                        "",                  // dlr url
                         RealAc,              // subscription id
                         LargeAccount,
-                        1,                   // priority
+                        1,                   // account type
                         ReplaceID,
                         MaxMulti,
-                        -1,                  // Not Used
+                        -1,                  // valid minutes, not used
                         checkDayLimit,
                         checkMonthLimit,
-                        "",                  // unicode
+                        "",                  // sms short id
                         0,
                         0,
                         0,
-                        ""                   // source address ton
+                        ""                   // transaction id: a new one
                         );
                 }
                 else
