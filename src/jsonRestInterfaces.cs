@@ -102,21 +102,21 @@ public class ControllerHelpers
     {
         jsonSendMessage collectionMap = new jsonSendMessage();
 
-        foreach (var key_ in collectionString.Keys)
+        foreach (string key in collectionString.Keys)
         {
-            string key_Low = ((string)key_)?.ToLower();
+            string keyLow = key?.ToLower();
 
-            string value_ = collectionString[key_Low];
-            if (key_Low == "ac") collectionMap.account = value_ == null ? null : value_.ToString();
-            if (key_Low == "pw") collectionMap.password = value_ == null ? null : value_.ToString();
-            if (key_Low == "ri") collectionMap.replaceId = ParseInt(value_);
-            if (key_Low == "re") collectionMap.dlrMask = ParseInt(value_);
-            if (key_Low == "or") collectionMap.smsorig = value_ == null ? null : value_.ToString();
-            if (key_Low == "to") collectionMap.recipient = value_ == null ? null : value_.ToString();
-            if (key_Low == "ms") collectionMap.msg = value_ == null ? null : value_.ToString();
-            if (key_Low == "mt") collectionMap.msgType = ParseInt(value_);
-            if (key_Low == "mm") collectionMap.maxMsgParts = ParseInt(value_);
-            if (key_Low == "vi") collectionMap.validity = ParseInt(value_);
+            string value = collectionString[keyLow];
+            if (keyLow == "ac") collectionMap.account = value;
+            if (keyLow == "pw") collectionMap.password = value;
+            if (keyLow == "ri") collectionMap.replaceId = ParseInt(value);
+            if (keyLow == "re") collectionMap.dlrMask = ParseInt(value);
+            if (keyLow == "or") collectionMap.smsorig = value;
+            if (keyLow == "to") collectionMap.recipient = value;
+            if (keyLow == "ms") collectionMap.msg = value;
+            if (keyLow == "mt") collectionMap.msgType = ParseInt(value);
+            if (keyLow == "mm") collectionMap.maxMsgParts = ParseInt(value);
+            if (keyLow == "vi") collectionMap.validity = ParseInt(value);
         }
         return collectionMap;
     }
@@ -156,13 +156,13 @@ public class ControllerHelpers
         return JsonConvert.SerializeObject(jsonError);
     }
 
-    public static string jsonState(int code, string info, string details, string transacton = "")
+    public static string jsonState(int code, string info, string details, string transactionId = "")
     {
         jsonStateMessage jsonState = new jsonStateMessage();
         jsonState.statusCode = code;
         jsonState.statusMessage = info;
         jsonState.statusDetails = details;
-        jsonState.transactionId = transacton;
+        jsonState.transactionId = transactionId;
         return JsonConvert.SerializeObject(jsonState);
     }
 
@@ -324,24 +324,24 @@ public class ControllerHelpers
             // Try to add message to hosting queue
             log.Debug("SendMessageToQueue");
 
-            string transationID;
+            string transactionID;
             bool result = wsTools.sendMessageToFile(sendObject.recipient, msgChargeTo, "", altOrig,
                 msgType.ToString(), dlrRequest.ToString(), dlrEmailAddress, "", sendObject.msg, false,
-                out transationID, dlrType.ToString(), dlrWebUrlAuth, dlrWebUrl, subscriptionId, credentialID,
+                out transactionID, dlrType.ToString(), dlrWebUrlAuth, dlrWebUrl, subscriptionId, credentialID,
                 0, replaceID, multiMax, validity, dayLimit, monthLimit, SmsShortId,
                 unicode, smsre, smsrePool, ""
                 );
 
-            log.Info("TransactionID: " + transationID);
+            log.Info("TransactionID: " + transactionID);
             if (result)
             {
-                Global.logStat("WEB", accountName, sendObject.recipient, 1, transationID, "submit sms ok");
+                Global.logStat("WEB", accountName, sendObject.recipient, 1, transactionID, "submit sms ok");
                 log.Info("Message to: " + sendObject.recipient + " sent successfully");
 
                 code = 200;
                 if (ResAsJson)
                 {
-                    info = jsonState(code, "SENT OK", "", transationID);
+                    info = jsonState(code, "SENT OK", "", transactionID);
                 }
                 else
                 {
@@ -351,18 +351,18 @@ public class ControllerHelpers
             }
             else
             {
-                Global.logStat("WEB", accountName, sendObject.recipient, 0, transationID, "error submitting message");
+                Global.logStat("WEB", accountName, sendObject.recipient, 0, transactionID, "error submitting message");
                 log.Error("Message to: " + sendObject.recipient + " Error: HostingServiceError");
 
                 if (ResAsJson)
                 {
                     code = 400;
-                    info = ControllerHelpers.JsonError(code, "NOT SENT", transationID);
+                    info = ControllerHelpers.JsonError(code, "NOT SENT", transactionID);
                 }
                 else
                 {
                     code = 200;
-                    info = "-1 " + transationID;
+                    info = "-1 " + transactionID;
                 }
                 return false;
             }
@@ -431,8 +431,7 @@ public class ObjectHelper
         TypeConverter obj = TypeDescriptor.GetConverter(dataType);
         try
         {
-            object value = obj.ConvertFromString(null, System.Globalization.CultureInfo.InvariantCulture, ValueToConvert);
-            return value;
+            return obj.ConvertFromString(null, System.Globalization.CultureInfo.InvariantCulture, ValueToConvert);
         }
         catch (Exception)
         {

@@ -367,7 +367,6 @@ namespace ws.velbeto.com
                                 loginOK = creds.CredentialType > -1;
                                 RealAc = creds.SubscriptionId;
                                 AccName = creds.Name;
-                                int IdCompte = creds.Id;
 
                                 isAdm = false;
                                 checkDayLimit = creds.DayLimit;

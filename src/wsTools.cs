@@ -157,8 +157,7 @@ namespace ws.velbeto.com
                 string f = AccountXmlFile;
                 if (!System.IO.File.Exists(f)) { f = HttpContext.Current.Server.MapPath(f); }
                 if (!System.IO.File.Exists(f)) { res = "Account informations are not accessable: " + f; return false; }
-                bool flg = ioClasses.WsTools.ReadXmlFromFile(f, out x);
-                return flg;
+                return ioClasses.WsTools.ReadXmlFromFile(f, out x);
             }
             catch (Exception ex)
             {
@@ -183,8 +182,7 @@ namespace ws.velbeto.com
                 string f = RoutingXmlFile;
                 if (!System.IO.File.Exists(f)) { f = HttpContext.Current.Server.MapPath(f); }
                 if (!System.IO.File.Exists(f)) { res = "Routing informations are not accessable: 1"; return false; }
-                bool flg = ioClasses.WsTools.ReadXmlFromFile(f, out x);
-                return flg;
+                return ioClasses.WsTools.ReadXmlFromFile(f, out x);
             }
             catch (Exception ex)
             {
@@ -747,9 +745,9 @@ namespace ws.velbeto.com
                         string upass = x.Attributes["password"].Value.ToString();
                         if (uname == user && upass == password)
                         {
-                            foreach (var omsRegNode in x.SelectNodes("domains/domain"))
+                            foreach (XmlNode omsRegNode in x.SelectNodes("domains/domain"))
                             {
-                                string domain = ((XmlNode)omsRegNode).Attributes["value"].Value;
+                                string domain = omsRegNode.Attributes["value"].Value;
                                 domains.Add(domain);
                             }
 
